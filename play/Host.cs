@@ -19,8 +19,8 @@ public class Host
 
     public Host()
     {
-        UnityEngine.Screen.width = 800;
-        UnityEngine.Screen.height = 480;
+        Screen.width = 800;
+        Screen.height = 480;
         game = new GameObject("GameManager").AddComponent<GameManager>();
         game.sound = game.gameObject.AddComponent<AudioSource>();
         foreach (string clip in new[] { "cardsound", "cardDrawsound", "youWin", "youLose", "hez2", "hez4", "hez6", "hez8" })

@@ -70,7 +70,7 @@ public class GameManager : singleton<GameManager>
     public Carte[] cartesComputer;
 
     // This is added to cards to be dragged (inventory particular)  
-    private tablezone tablezone1;
+    private tablezone tableZone;
 
     // This is the Game's distribute button  
     public Button disributeButton;
@@ -191,7 +191,7 @@ public class GameManager : singleton<GameManager>
         levelHard.gameObject.SetActive(false);
         selectLevel.gameObject.SetActive(false);
 
-        tablezone1 = table.GetComponent<tablezone>();
+        tableZone = table.GetComponent<tablezone>();
         choicePanel.gameObject.SetActive(false);
 
         youLoseImage.gameObject.SetActive(false);
@@ -397,9 +397,9 @@ public class GameManager : singleton<GameManager>
 
     public void moveCarte()
     {
-        string requiredCartetype = tablezone1.Requiredtype;
-        int RequiredCardeNumber = tablezone1.RequiredNumber;
-        bool isStart = tablezone1.IsTheStart;
+        string requiredCartetype = tableZone.Requiredtype;
+        int RequiredCardeNumber = tableZone.RequiredNumber;
+        bool isStart = tableZone.IsTheStart;
 
         Debug.Log("carta lmoujouda hia " + availableCarteType());
         // ********** level facile **** 
@@ -425,8 +425,8 @@ public class GameManager : singleton<GameManager>
                             StartCoroutine(moveCarteanim(carte));
 
 
-                            tablezone1.Requiredtype = carte.Typecarte;// refresh the required card (table)
-                            tablezone1.RequiredNumber = carte.Numcarte; // refresh the required card (table)
+                            tableZone.Requiredtype = carte.Typecarte;// refresh the required card (table)
+                            tableZone.RequiredNumber = carte.Numcarte; // refresh the required card (table)
 
 
 
@@ -436,13 +436,13 @@ public class GameManager : singleton<GameManager>
                                 was7 = true;
                                 removeFromComputer(carte);
                                 int ind = Random.Range(0,4);
-                                tablezone1.Requiredtype = kindOfCartes[ind];// refresh the required card (table)
+                                tableZone.Requiredtype = kindOfCartes[ind];// refresh the required card (table)
 
                                 choiceComputer.gameObject.SetActive(true);
 
 
 
-                                switch (tablezone1.Requiredtype)
+                                switch (tableZone.Requiredtype)
                                 {
                                     case "flouss":
                                         imageChoiceComputer = Instantiate(floussVector);
@@ -467,7 +467,7 @@ public class GameManager : singleton<GameManager>
                             }
 
                            
-                            tablezone1.IsTheStart = false;
+                            tableZone.IsTheStart = false;
 
                             if (!was7)
                             {
@@ -480,7 +480,7 @@ public class GameManager : singleton<GameManager>
                             if (carte.Numcarte == 2)
                             {
                                 oldCarteType = carte.Typecarte;
-                                tablezone1.Requiredtype = "";
+                                tableZone.Requiredtype = "";
 
 
                                 defit *= 2;
@@ -533,7 +533,7 @@ public class GameManager : singleton<GameManager>
                             StartCoroutine(moveCarteanim(carte));
 
                         
-                            tablezone1.RequiredNumber = carte.Numcarte;
+                            tableZone.RequiredNumber = carte.Numcarte;
                             defit *= 2;
 
                             switch (defit)
@@ -555,12 +555,12 @@ public class GameManager : singleton<GameManager>
                             }
                             defitText.gameObject.SetActive(true);
                             defitText.text = defit.ToString();
-                            tablezone1.IsTheStart = false;
+                            tableZone.IsTheStart = false;
 
                             removeFromComputer(carte);
 
                             oldCarteType = carte.Typecarte;
-                            tablezone1.Requiredtype = "";
+                            tableZone.Requiredtype = "";
                             userTakeTwo = true;
                             computerTakeTwo = false;
 
@@ -594,17 +594,17 @@ public class GameManager : singleton<GameManager>
 
                             StartCoroutine(moveCarteanim(carte));
 
-                            tablezone1.Requiredtype = carte.Typecarte;// refresh the required card (table)
-                            tablezone1.RequiredNumber = carte.Numcarte; // refresh the required card (table)
+                            tableZone.Requiredtype = carte.Typecarte;// refresh the required card (table)
+                            tableZone.RequiredNumber = carte.Numcarte; // refresh the required card (table)
 
                             removeFromComputer(carte);
-                            tablezone1.Requiredtype = availableCarteType();
+                            tableZone.Requiredtype = availableCarteType();
 
                             choiceComputer.gameObject.SetActive(true);
 
 
 
-                            switch (tablezone1.Requiredtype)
+                            switch (tableZone.Requiredtype)
                             {
                                 case "flouss":
                                     imageChoiceComputer = Instantiate(floussVector);
@@ -626,7 +626,7 @@ public class GameManager : singleton<GameManager>
                                     break;
                             }
 
-                            tablezone1.IsTheStart = false;
+                            tableZone.IsTheStart = false;
                             break;
 
                         }
@@ -657,8 +657,8 @@ public class GameManager : singleton<GameManager>
 
                                     StartCoroutine(moveCarteanim(carte));
 
-                                    tablezone1.Requiredtype = carte.Typecarte;// refresh the required card (table)
-                                    tablezone1.RequiredNumber = carte.Numcarte; // refresh the required card (table)
+                                    tableZone.Requiredtype = carte.Typecarte;// refresh the required card (table)
+                                    tableZone.RequiredNumber = carte.Numcarte; // refresh the required card (table)
 
 
                                     if (carte.Numcarte == 7)
@@ -666,12 +666,12 @@ public class GameManager : singleton<GameManager>
                                         was7 = true;
 
                                         removeFromComputer(carte);
-                                        tablezone1.Requiredtype = availableCarteType();
+                                        tableZone.Requiredtype = availableCarteType();
                                         choiceComputer.gameObject.SetActive(true);
 
 
 
-                                        switch (tablezone1.Requiredtype)
+                                        switch (tableZone.Requiredtype)
                                         {
                                             case "flouss":
                                                 imageChoiceComputer = Instantiate(floussVector);
@@ -695,7 +695,7 @@ public class GameManager : singleton<GameManager>
                                     }
 
  
-                                    tablezone1.IsTheStart = false;
+                                    tableZone.IsTheStart = false;
 
                                     if (!was7)
                                     {
@@ -710,7 +710,7 @@ public class GameManager : singleton<GameManager>
                                     {
 
                                         oldCarteType = carte.Typecarte;
-                                        tablezone1.Requiredtype = "";
+                                        tableZone.Requiredtype = "";
 
 
                                         defit *= 2;
@@ -768,8 +768,8 @@ public class GameManager : singleton<GameManager>
 
                                     StartCoroutine(moveCarteanim(carte));
 
-                                    tablezone1.Requiredtype = carte.Typecarte;// refresh the required card (table)
-                                    tablezone1.RequiredNumber = carte.Numcarte; // refresh the required card (table)
+                                    tableZone.Requiredtype = carte.Typecarte;// refresh the required card (table)
+                                    tableZone.RequiredNumber = carte.Numcarte; // refresh the required card (table)
 
 
 
@@ -779,12 +779,12 @@ public class GameManager : singleton<GameManager>
                                     {
                                         was7 = true;
                                         removeFromComputer(carte);
-                                        tablezone1.Requiredtype = availableCarteType();
+                                        tableZone.Requiredtype = availableCarteType();
                                         choiceComputer.gameObject.SetActive(true);
 
 
 
-                                        switch (tablezone1.Requiredtype)
+                                        switch (tableZone.Requiredtype)
                                         {
                                             case "flouss":
                                                 imageChoiceComputer = Instantiate(floussVector);
@@ -810,7 +810,7 @@ public class GameManager : singleton<GameManager>
 
 
                                    
-                                    tablezone1.IsTheStart = false;
+                                    tableZone.IsTheStart = false;
 
                                     if (!was7)
                                     {
@@ -823,7 +823,7 @@ public class GameManager : singleton<GameManager>
                                     if (carte.Numcarte == 2)
                                     {
                                         oldCarteType = carte.Typecarte;
-                                        tablezone1.Requiredtype = "";
+                                        tableZone.Requiredtype = "";
 
 
                                         defit *= 2;
@@ -972,7 +972,7 @@ public class GameManager : singleton<GameManager>
             if (userTakeTwo)
             {
                 distribute(defit, hand); // distribute along with the defit-card
-                tablezone1.Requiredtype = oldCarteType; // display again the real type required by the computer is not the old type one distributed yours
+                tableZone.Requiredtype = oldCarteType; // display again the real type required by the computer is not the old type one distributed yours
                 defitText.gameObject.SetActive(false);
                 defit = 1;
                 userTakeTwo = false;
@@ -1067,7 +1067,7 @@ public class GameManager : singleton<GameManager>
     public void OnChoiceButtonPressed(string choice)
     {
 
-        tablezone1.Requiredtype = choice; // the card check the card type since the 7 as a number is like empty ''      
+        tableZone.Requiredtype = choice; // the card check the card type since the 7 as a number is like empty ''      
 
         choicePanel.gameObject.SetActive(false);
         isComputerTurn = true;
@@ -1192,9 +1192,9 @@ public class GameManager : singleton<GameManager>
         cartesInUser.Clear();
 
         defit = 1;
-        tablezone1.IsTheStart = true;
-        tablezone1.RequiredNumber = 0;
-        tablezone1.Requiredtype = null;
+        tableZone.IsTheStart = true;
+        tableZone.RequiredNumber = 0;
+        tableZone.Requiredtype = null;
        
         distribute(4, hand);
         distribute(4, computer);
@@ -1243,9 +1243,9 @@ public class GameManager : singleton<GameManager>
             defitText.gameObject.SetActive(false);
             warning.gameObject.SetActive(false);
             defit = 1;
-            tablezone1.IsTheStart = true;
-            tablezone1.RequiredNumber = 0;
-            tablezone1.Requiredtype = null;
+            tableZone.IsTheStart = true;
+            tableZone.RequiredNumber = 0;
+            tableZone.Requiredtype = null;
            
             distribute(4, hand);
             distribute(4, computer);

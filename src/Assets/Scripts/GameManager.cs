@@ -306,12 +306,12 @@ public class GameManager : singleton<GameManager>
             var size = cartesUser.Length;
             int index = Random.Range(0, size);
 
-            var tempo = cartesUser.Length; // check how many cards are available to be picked up
+            var triesLeft = cartesUser.Length; // check how many cards are available to be picked up
             while (!isSelectable[index])
             { 
                 index = Random.Range(0, size);
-                tempo--;
-                if (tempo < 0)
+                triesLeft--;
+                if (triesLeft < 0)
                 {
                     break;
                 }
@@ -321,12 +321,12 @@ public class GameManager : singleton<GameManager>
             
 
             // ignore the process if no cards left
-            if (tempo >= 0)
+            if (triesLeft >= 0)
             {
                 sound.PlayOneShot(cardsound);
 
-                draggble carte = Instantiate(cartesUser[index]);
-                Carte carte2 = Instantiate(cartesComputer[index]);
+                draggble carteUser = Instantiate(cartesUser[index]);
+                Carte carteComputer = Instantiate(cartesComputer[index]);
                 isSelectable[index] = false; // mark this specific card as picked up 
                 
                 NumberCardsAvailable--;
@@ -337,9 +337,9 @@ public class GameManager : singleton<GameManager>
                 // +++ Distribute throw the user's hand  ***
                 if (panel.tag == "hand")
                 {
-                    carte.transform.SetParent(panel.transform, false);  // displays cards in the user's hand  
+                    carteUser.transform.SetParent(panel.transform, false);  // displays cards in the user's hand  
 
-                    addInUser(carte); // add this dragg in to the list of the in hand Inventory
+                    addInUser(carteUser); // add this dragg in to the list of the in hand Inventory
 
                 }
 
@@ -347,21 +347,21 @@ public class GameManager : singleton<GameManager>
                 if (panel.tag == "computer")
                 {
 
-                    image = carte2.GetComponent<Image>();
-                    if (!cardVectors.ContainsKey(carte2.Numcarte.ToString() + carte2.Typecarte.ToString()))
+                    image = carteComputer.GetComponent<Image>();
+                    if (!cardVectors.ContainsKey(carteComputer.Numcarte.ToString() + carteComputer.Typecarte.ToString()))
                     {
-                        cardVectors.Add(carte2.Numcarte.ToString() + carte2.Typecarte.ToString(), image.sprite);
+                        cardVectors.Add(carteComputer.Numcarte.ToString() + carteComputer.Typecarte.ToString(), image.sprite);
                     }
                     image.sprite = backOfCard;
-                    carte2.transform.SetParent(panel.transform, false); // displays cards in the computer's hand
+                    carteComputer.transform.SetParent(panel.transform, false); // displays cards in the computer's hand
 
-                    addInComputer(carte2); // add this dragg in to the list of the in hand Inventory
+                    addInComputer(carteComputer); // add this dragg in to the list of the in hand Inventory
 
                 }
             }
             else
             {
-                Debug.Log("size " + tempo);
+                Debug.Log("size " + triesLeft);
 
                 break;
             }

@@ -348,9 +348,9 @@ public class GameManager : singleton<GameManager>
                 {
 
                     image = carteComputer.GetComponent<Image>();
-                    if (!cardVectors.ContainsKey(carteComputer.Numcarte.ToString() + carteComputer.Typecarte.ToString()))
+                    if (!cardVectors.ContainsKey(carteComputer.Numcarte.ToString() + carteComputer.Typecarte))
                     {
-                        cardVectors.Add(carteComputer.Numcarte.ToString() + carteComputer.Typecarte.ToString(), image.sprite);
+                        cardVectors.Add(carteComputer.Numcarte.ToString() + carteComputer.Typecarte, image.sprite);
                     }
                     image.sprite = backOfCard;
                     carteComputer.transform.SetParent(panel.transform, false); // displays cards in the computer's hand
@@ -435,7 +435,7 @@ public class GameManager : singleton<GameManager>
                             {
                                 was7 = true;
                                 removeFromComputer(carte);
-                                int ind = Random.Range(0,4);
+                                int ind = Random.Range(0, kindOfCartes.Length);
                                 tableZone.Requiredtype = kindOfCartes[ind];// refresh the required card (table)
 
                                 choiceComputer.gameObject.SetActive(true);
@@ -881,9 +881,9 @@ public class GameManager : singleton<GameManager>
     {
         notyet = true;
 
-        carte.GetComponent<Image>().sprite = cardVectors[carte.Numcarte.ToString() + carte.Typecarte.ToString()];
+        carte.GetComponent<Image>().sprite = cardVectors[carte.Numcarte.ToString() + carte.Typecarte];
 
-        carte.transform.parent = (table.transform.parent);
+        carte.transform.parent = table.transform.parent;
 
         // the step size depends on the screen resolution  
         if (Screen.width <= 800 && Screen.height <= 480)
